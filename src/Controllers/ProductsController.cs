@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+using MvcApplication2.Models;
+namespace MvcApplication2.Controllers
+{
+    public class ProductsController : Controller
+    {
+        MyInterface obj;
+        public ProductsController(MyInterface u)
+        {
+            this.obj = u;
+        }
+        public ActionResult Index()
+        {
+            return View();
+        }
+        public ActionResult Clothes()
+        {
+            List<Cloth> clothes = obj.getClothes();
+            return View(clothes);
+        }
+        public ActionResult Shoes()
+        {
+            List<Sho> shoe = obj.getShoes();
+            return View(shoe);
+        }
+        public ActionResult Mobiles()
+        {
+            List<Mobile> m = obj.getMobiles();
+            return View(m);
+        }
+        public ActionResult Laptop()
+        {
+            List<Laptop> laptop = obj.getLaptops();
+            return View(laptop);
+        }
+        public  void AddProduct()
+        {
+            string Name = Request["Name"];
+            string Details = Request["Details"];
+            string Price = Request["Price"];
+            string q = Request["q"];
+
+            float Price1 = float.Parse(Price);
+            string fileSrc = null;
+            string prd = Request["Products"];
+            for (int i = 0; i < Request.Files.Count; i++)
+            {
+                var file = Request.Files[i];
+                string fileName = System.IO.Path.GetFileName(file.FileName);
+
+                file.SaveAs(Server.MapPath("~\\images\\" + fileName));
+                fileSrc = "~/images/" + fileName;
+            }
+            if (prd.Equals("Mobiles"))
+            {
+                AddMobile(Name, Details, Price1, fileSrc,q);
+            }
+            if (prd.Equals("Clothes"))
+            {
+                AddClothes(Name, Details, Price1, fileSrc,q);
+            }
+            if (prd.Equals("Laptops"))
+            {
+                AddLaptop(Name, Details, Price1, fileSrc,q);
+            }
+            if (prd.Equals("Shoes"))
+            {
+                AddShoes(Name, Details, Price1, fileSrc,q);
+            }         
+        }
+        public ActionResult AddLaptop(string name, string details, float price, string src,string q)
+        {
+            obj.AddLaptop(name, details, price, src,q);
+            return RedirectToAction("Add", "User");
+        }
+        public ActionResult AddClothes(string name, string details, float price, string src,string q)
+        {
+            obj.AddClothes(name, details, price, src,q);
+            return RedirectToAction("Add", "User");
+        }
+        public ActionResult AddShoes(string name, string details, float price, string src,string q)
+        {
+            obj.AddShoes(name, details, price, src,q);
+            return RedirectToAction("Add", "User");
+        }
+        public ActionResult AddMobile(string name, string details, float price, string src,string q)
+        {
+            obj.AddMobiles(name, details, price, src,q);
+            return RedirectToAction("Add", "User");
+        }
+        public JsonResult getProducts()
+        {
+            string prd = Request["prd"];
+            if (prd.Equals("Mobiles"))
+            {
+                var mobiles = getMobile();
+                return Json(mobiles, JsonRequestBehavior.AllowGet);
+            }
+            if (prd.Equals("Clothes"))
+            {
+                var clothes = getClothes();
+                return Json(clothes, JsonRequestBehavior.AllowGet);
+            }
+            if (prd.Equals("Laptops"))
+            {
+                var laptops = getLaptops();
+                return Json(laptops, JsonRequestBehavior.AllowGet);
+            }
+            if (prd.Equals("Shoes"))
+            {
+                var shoes = getShoes();
+                return Json(shoes, JsonRequestBehavior.AllowGet);
+            }
+            return Json(false);
+        }
+        public List<Sho> getShoes()
+        {
+            var shoe=obj.getShoes();
+            return shoe;
+        }
+        public List<Laptop> getLaptops()
+        {
+            var Laptops = obj.getLaptops();
+            return Laptops;
+        }
+        public List<Mobile> getMobile()
+        {
+            var mobiles = obj.getMobiles();
+            return mobiles;
+        }
+        public List<Cloth> getClothes()
+        {
+            var clothes = obj.getClothes();
+            return clothes;
+        }
+        public ActionResult Cart()
+        {
+            string pName = Request["pName"];
+            if (Session["userName"]!=null)
+            {
+                string userName = (string)Session["userName"];
+                if (pName.Substring(0, 1).Equals("C"))
+                {
+                    Cloth clth = obj.SearchCloth(pName);
+                    float price = (float)clth.Price;
+                    float Price = price;
+                    obj.AddToCart(userName, pName, 1, Price);
+                }
+                else
+                {
+                    if (pName.Substring(0, 1).Equals("L"))
+                    {
+
+                    }
+                    else
+                    {
+                        if (pName.Substring(0, 1).Equals("M"))
+                        {
+                            Mobile mbl = obj.SearchMobile(pName);
+                            float price = (float)mbl.Price;
+                            float Price = (float)price;
+                            obj.AddToCart(userName, pName, 1, Price);
+                        }
+                        else
+                        {
+                            if (pName.Substring(0, 1).Equals("S"))
+                            {
+                                Sho shoes = obj.SearchShoes(pName);
+                                float price = (float)shoes.Price;
+                                float Price = (float)price;
+                                obj.AddToCart(userName, pName, 1, Price);
+                            }
+                        }
+                    }
+                }
+                return RedirectToAction("info", "Products");
+            }
+            return RedirectToAction("NoLogin", "Home");
+        }
+        public ActionResult info()
+        {
+            if (Session["userName"] !=null)
+            {
+                return View();
+            }
+            return RedirectToAction("NoLogin", "Home");
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace MvcApplication2.Models
+{
+    public interface MyInterface
+    {
+        void AddLaptop(string name, string details, float price, string src, string qun);
+        void AddMobiles(string name, string details, float price, string src, string qun);
+        void AddClothes(string name, string details, float price, string src, string qun);
+        void AddShoes(string name, string details, float price, string src, string qun);
+        void saveUser(User u);
+        User checkUserName(string name);
+        Admin checkAdmin(User u);
+        User checkUser(User u);
+        List<Sho> getShoes();
+        List<Cloth> getClothes();
+        List<Laptop> getLaptops();
+        List<Mobile> getMobiles();
+        Cloth SearchCloth(string name);
+        void AddToCart(string username, string prodName, float qua, float price);
+        void deleteEntryfromCart(string name);
+        List<Cart> getProducts(string name);
+        Mobile SearchMobile(string name);
+        Sho SearchShoes(string name);
+        void deleteProducts();
+    }
+}
