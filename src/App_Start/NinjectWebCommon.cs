@@ -7,6 +7,8 @@ using Ninject;
 using Ninject.Web.Common;
 using MvcApplication2.Models;
 
+[assembly: PreApplicationStartMethod(typeof(MvcApplication2.App_Start.NinjectWebCommon), "Start")]
+
 
 namespace MvcApplication2.App_Start
 {
