@@ -10,7 +10,7 @@ psql() { su postgres -c "psql -qtA -c \"$1\""; }
 [ "$(psql "SELECT 1 FROM pg_roles WHERE rolname='shop'")" ] || psql "CREATE ROLE shop LOGIN PASSWORD 'shop'"
 [ "$1" = test ] && psql "DROP DATABASE IF EXISTS shop"
 [ "$(psql "SELECT 1 FROM pg_database WHERE datname='shop'")" ] || psql "CREATE DATABASE shop OWNER shop"
-export PGPASSWORD=shop
+export PGPASSWORD=shop PGOPTIONS=--client-min-messages=warning
 command psql -q -h 127.0.0.1 -U shop shop -f src/App_Data/schema.sql
 cat > "$RUN/nginx.conf" <<CONF
 daemon off; user root; pid $RUN/nginx.pid; error_log $RUN/error.log;

@@ -49,7 +49,7 @@ namespace Stubs
     {
         const string Types = "<ProviderManifest Namespace=\"PostgreSQL\" xmlns=\"http://schemas.microsoft.com/ado/2006/04/edm/providermanifest\"><Types>"
             + "<Type Name=\"int4\" PrimitiveTypeKind=\"Int32\"/><Type Name=\"float8\" PrimitiveTypeKind=\"Double\"/>"
-            + "<Type Name=\"text\" PrimitiveTypeKind=\"String\"><FacetDescriptions><MaxLength Minimum=\"1\" Maximum=\"1073741823\" DefaultValue=\"1073741823\" Constant=\"true\"/>"
+            + "<Type Name=\"text\" PrimitiveTypeKind=\"String\"><FacetDescriptions><MaxLength DefaultValue=\"1073741823\" Constant=\"true\"/>"
             + "<Unicode DefaultValue=\"true\" Constant=\"true\"/><FixedLength DefaultValue=\"false\" Constant=\"true\"/></FacetDescriptions></Type></Types></ProviderManifest>";
 
         public Manifest() : base(XmlReader.Create(new StringReader(Types))) { }
