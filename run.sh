@@ -25,7 +25,7 @@ http {
 CONF
 fastcgi-mono-server4 /applications=/:$SITE/ /socket=tcp:127.0.0.1:9000 > "$RUN/mono.log" 2>&1 & MONO=$!
 nginx -c "$RUN/nginx.conf" & NGINX=$!
-trap 'kill $NGINX $MONO; pg_ctlcluster 15 main stop' EXIT
+trap 'kill $NGINX $MONO; pg_ctlcluster 15 main stop' EXIT; trap exit INT TERM
 for i in $(seq 120); do curl -sf $URL > /dev/null && break; sleep 1; done
 if [ "$1" = test ]; then
   command psql -q -h 127.0.0.1 -U shop shop -c "INSERT INTO \"Admins\" (\"UserName\", \"Password\") VALUES ('admin', 'admin')"

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -55,6 +56,31 @@ public class SiteTests
         return Post("User/Login", "User/verify", "UserName", name, "Password", password);
     }
 
+    // Category as the admin's form and getProducts name it, its page, and the first letter Products/Cart expects.
+    static readonly string[][] Categories =
+    {
+        new[] { "Clothes", "Clothes", "C" }, new[] { "Mobiles", "Mobiles", "M" }, new[] { "Shoes", "Shoes", "S" }, new[] { "Laptops", "Laptop", "L" }
+    };
+
+    static readonly byte[] Picture = { 137, 80, 78, 71, 13, 10, 26, 10 };
+
+    void AddProduct(string category, string name, int quantity, int price)
+    {
+        var form = new MultipartFormDataContent
+        {
+            { new StringContent(category), "Products" }, { new StringContent(name), "Name" }, { new StringContent("new"), "Details" },
+            { new StringContent(price.ToString()), "Price" }, { new StringContent(quantity.ToString()), "q" }, { new ByteArrayContent(Picture), "file", name + ".png" }
+        };
+        browser.PostAsync("Products/AddProduct", form).Result.EnsureSuccessStatusCode();
+    }
+
+    // The quantity of a product as Products/getProducts lists its category; null when it is not listed.
+    string Quantity(string category, string name)
+    {
+        var match = Regex.Match(Get("Products/getProducts?prd=" + category), "\"Name\":\"" + name + "\"[^}]*\"Quantit?y\":([^,}]*)");
+        return match.Success ? match.Groups[1].Value : null;
+    }
+
     [Fact]
     public void HomePageLinksEveryJob()
     {
@@ -98,5 +124,92 @@ public class SiteTests
         Assert.Equal("/User/Admin", Visit("User/Admin"));
         Visit("Home/Logout");
         Assert.Equal("/Home/NoLogin", Visit("User/Admin"));
+    }
+
+    [Fact]
+    public void AdminAddsAProductWithAPictureInEachCategory()
+    {
+        LogIn("admin", "admin");
+        Assert.Contains("action=\"/Products/AddProduct\"", Get("Home/Add"));
+        foreach (var category in Categories)
+        {
+            var name = NewName(category[2]);
+            AddProduct(category[0], name, 3, 10);
+            Assert.Equal("3", Quantity(category[0], name));
+            var page = Get("Products/" + category[1]);
+            Assert.Contains("<img src=\"/images/" + name + ".png\" /></td><td>" + name + "</td>", page);
+            Assert.Equal(Picture, browser.GetByteArrayAsync("images/" + name + ".png").Result);
+        }
+    }
+
+    [Fact]
+    public void SearchAsksForOneCategoryAtATime()
+    {
+        LogIn("admin", "admin");
+        Assert.Contains("/Products/getProducts?prd=", Get("Home/Search"));
+        var name = NewName("L");
+        AddProduct("Laptops", name, 1, 10);
+        Assert.Equal("application/json", browser.GetAsync("Products/getProducts?prd=Laptops").Result.Content.Headers.ContentType.MediaType);
+        Assert.NotNull(Quantity("Laptops", name));
+        Assert.Null(Quantity("Mobiles", name));
+    }
+
+    [Fact]
+    public void AddToCartTakesOneFromStockAndCountsRepeats()
+    {
+        Assert.Equal("/Home/NoLogin", Visit("Products/Cart?pName=C"));
+        LogIn("admin", "admin");
+        var names = Categories.Select(category => NewName(category[2])).ToArray();
+        for (int i = 0; i < names.Length; i++)
+            AddProduct(Categories[i][0], names[i], 5, 10);
+        var user = NewName("u");
+        SignUp(user);
+        LogIn(user, "pw");
+        for (int i = 0; i < names.Length; i++)
+        {
+            Assert.Equal("/Products/info", Visit("Products/Cart?pName=" + names[i]));
+            Assert.Equal("4", Quantity(Categories[i][0], names[i]));
+        }
+        Visit("Products/Cart?pName=" + names[3]);
+        var cart = Get("User/CheckOut");
+        Assert.Contains("<td>" + names[0] + "</td><td>1</td><td>10</td>", cart);
+        Assert.Contains("<td>" + names[3] + "</td><td>2</td><td>20</td>", cart);
+    }
+
+    [Fact]
+    public void CheckOutTotalsTheCartUntilLogOut()
+    {
+        LogIn("admin", "admin");
+        var shoe = NewName("S");
+        var mobile = NewName("M");
+        AddProduct("Shoes", shoe, 5, 10);
+        AddProduct("Mobiles", mobile, 5, 15);
+        var user = NewName("u");
+        SignUp(user);
+        LogIn(user, "pw");
+        Visit("Products/Cart?pName=" + shoe);
+        Visit("Products/Cart?pName=" + mobile);
+        var cart = Get("User/CheckOut");
+        Assert.Contains("<td>" + shoe + "</td>", cart);
+        Assert.Contains("<td>" + mobile + "</td>", cart);
+        Assert.Contains("Total: 25", cart);
+        Visit("Home/Logout");
+        LogIn(user, "pw");
+        Assert.Contains("Total: 0", Get("User/CheckOut"));
+    }
+
+    [Fact]
+    public void DeleteRemovesSoldOutProductsOnly()
+    {
+        LogIn("admin", "admin");
+        var soldOut = Categories.Take(3).ToDictionary(category => category[0], category => NewName(category[2]));
+        foreach (var product in soldOut)
+            AddProduct(product.Key, product.Value, 0, 10);
+        var inStock = NewName("C");
+        AddProduct("Clothes", inStock, 1, 10);
+        Assert.Equal("/User/Delete", Visit("User/Delete"));
+        foreach (var product in soldOut)
+            Assert.Null(Quantity(product.Key, product.Value));
+        Assert.Equal("1", Quantity("Clothes", inStock));
     }
 }

@@ -51,7 +51,7 @@ namespace MvcApplication2.Controllers
                 var file = Request.Files[i];
                 string fileName = System.IO.Path.GetFileName(file.FileName);
 
-                file.SaveAs(Server.MapPath("~\\images\\" + fileName));
+                file.SaveAs(Server.MapPath("~/images/" + fileName));
                 fileSrc = "~/images/" + fileName;
             }
             if (prd.Equals("Mobiles"))
@@ -153,7 +153,10 @@ namespace MvcApplication2.Controllers
                 {
                     if (pName.Substring(0, 1).Equals("L"))
                     {
-
+                        Laptop lptp = obj.SearchLaptop(pName);
+                        float price = (float)lptp.Price;
+                        float Price = (float)price;
+                        obj.AddToCart(userName, pName, 1, Price);
                     }
                     else
                     {

@@ -220,6 +220,29 @@ namespace MvcApplication2.Models
                     context.Dispose();
             }
         }
+        public Laptop SearchLaptop(string name)
+        {
+            Database1Entities2 context = new Database1Entities2();
+            try
+            {
+            Laptop m = new Laptop();
+            var mb = from x in context.Laptops where x.Name.Equals(name) select x;
+            foreach (Laptop m2 in mb)
+            {
+                m = m2;
+            }
+            if (m != null)
+            {
+                m.Quantity = m.Quantity - 1;
+                context.SaveChanges();
+            }
+            return m;
+            }finally
+            {
+                if (context != null)
+                    context.Dispose();
+            }
+        }
         public Cloth SearchCloth(string name)
         {
             Database1Entities2 context = new Database1Entities2();

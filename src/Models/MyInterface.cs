@@ -22,6 +22,7 @@ namespace MvcApplication2.Models
         List<Cart> getProducts(string name);
         Mobile SearchMobile(string name);
         Sho SearchShoes(string name);
+        Laptop SearchLaptop(string name);
         void deleteProducts();
     }
 }
