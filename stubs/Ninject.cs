@@ -45,7 +45,7 @@ namespace Ninject
             Func<IKernel, object> create;
             if (bindings.TryGetValue(type, out create))
                 return create(this);
-            if (!type.IsClass || type.IsAbstract || type == typeof(string))
+            if (!type.IsClass || type.IsAbstract)
                 return null;
             var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
             if (constructor == null)
