@@ -117,10 +117,13 @@ public class SiteTests
     [Fact]
     public void SessionOpensGatedPagesUntilLogOut()
     {
-        Assert.Equal("/Home/NoLogin", Visit("User/Admin"));
+        Assert.Equal("/Home/NoLogin", Visit("User/CheckOut"));
         var name = NewName("u");
         SignUp(name);
         LogIn(name, "pw");
+        Assert.Equal("/User/CheckOut", Visit("User/CheckOut"));
+        Assert.Equal("/Home/NoLogin", Visit("User/Admin"));
+        LogIn("admin", "admin");
         Assert.Equal("/User/Admin", Visit("User/Admin"));
         Visit("Home/Logout");
         Assert.Equal("/Home/NoLogin", Visit("User/Admin"));
@@ -129,6 +132,10 @@ public class SiteTests
     [Fact]
     public void AdminAddsAProductWithAPictureInEachCategory()
     {
+        var anonymous = NewName("L");
+        AddProduct("Laptops", anonymous, 3, 10);
+        browser.GetAsync("Products/AddLaptop?name=" + anonymous + "&details=new&price=10&src=&q=3").Wait();
+        Assert.Null(Quantity("Laptops", anonymous));
         LogIn("admin", "admin");
         Assert.Contains("action=\"/Products/AddProduct\"", Get("Home/Add"));
         foreach (var category in Categories)
@@ -207,6 +214,12 @@ public class SiteTests
             AddProduct(product.Key, product.Value, 0, 10);
         var inStock = NewName("C");
         AddProduct("Clothes", inStock, 1, 10);
+        var user = NewName("u");
+        SignUp(user);
+        LogIn(user, "pw");
+        Assert.Equal("/Home/NoLogin", Visit("User/Delete"));
+        Assert.Equal("0", Quantity("Clothes", soldOut["Clothes"]));
+        LogIn("admin", "admin");
         Assert.Equal("/User/Delete", Visit("User/Delete"));
         foreach (var product in soldOut)
             Assert.Null(Quantity(product.Key, product.Value));

@@ -24,7 +24,7 @@ namespace MvcApplication2.Controllers
         }
         public ActionResult Add()
         {
-            if (Session["userName"] != null)
+            if (Session["admin"] != null)
                 return View();
             return RedirectToAction("NoLogin", "Home");
         }

@@ -36,8 +36,10 @@ namespace MvcApplication2.Controllers
             List<Laptop> laptop = obj.getLaptops();
             return View(laptop);
         }
-        public  void AddProduct()
+        public ActionResult AddProduct()
         {
+            if (Session["admin"] == null)
+                return RedirectToAction("NoLogin", "Home");
             string Name = Request["Name"];
             string Details = Request["Details"];
             string Price = Request["Price"];
@@ -56,36 +58,41 @@ namespace MvcApplication2.Controllers
             }
             if (prd.Equals("Mobiles"))
             {
-                AddMobile(Name, Details, Price1, fileSrc,q);
+                return AddMobile(Name, Details, Price1, fileSrc,q);
             }
             if (prd.Equals("Clothes"))
             {
-                AddClothes(Name, Details, Price1, fileSrc,q);
+                return AddClothes(Name, Details, Price1, fileSrc,q);
             }
             if (prd.Equals("Laptops"))
             {
-                AddLaptop(Name, Details, Price1, fileSrc,q);
+                return AddLaptop(Name, Details, Price1, fileSrc,q);
             }
             if (prd.Equals("Shoes"))
             {
-                AddShoes(Name, Details, Price1, fileSrc,q);
-            }         
+                return AddShoes(Name, Details, Price1, fileSrc,q);
+            }
+            return RedirectToAction("Add", "User");
         }
+        [NonAction]
         public ActionResult AddLaptop(string name, string details, float price, string src,string q)
         {
             obj.AddLaptop(name, details, price, src,q);
             return RedirectToAction("Add", "User");
         }
+        [NonAction]
         public ActionResult AddClothes(string name, string details, float price, string src,string q)
         {
             obj.AddClothes(name, details, price, src,q);
             return RedirectToAction("Add", "User");
         }
+        [NonAction]
         public ActionResult AddShoes(string name, string details, float price, string src,string q)
         {
             obj.AddShoes(name, details, price, src,q);
             return RedirectToAction("Add", "User");
         }
+        [NonAction]
         public ActionResult AddMobile(string name, string details, float price, string src,string q)
         {
             obj.AddMobiles(name, details, price, src,q);

@@ -44,6 +44,7 @@ namespace MvcApplication2.Controllers
                 if (user != null || admin != null)
                 {
                     Session["userName"] = u.UserName;
+                    Session["admin"] = admin;
                 }
                 if (user != null)
                 {
@@ -73,7 +74,7 @@ namespace MvcApplication2.Controllers
         }
         public ActionResult Add()
         {
-            if (Session["userName"] != null)
+            if (Session["admin"] != null)
             {
                 return View();
             }
@@ -81,7 +82,7 @@ namespace MvcApplication2.Controllers
         }
         public ActionResult Delete()
         {
-            if (Session["userName"] != null)
+            if (Session["admin"] != null)
             {
                 obj.deleteProducts();
                 return View();
@@ -90,7 +91,7 @@ namespace MvcApplication2.Controllers
         }
         public ActionResult Admin()
         {
-            if (Session["userName"] != null)
+            if (Session["admin"] != null)
                 return View();
             return RedirectToAction("NoLogin", "Home");
         }
