@@ -64,12 +64,12 @@ public class SiteTests
 
     static readonly byte[] Picture = { 137, 80, 78, 71, 13, 10, 26, 10 };
 
-    void AddProduct(string category, string name, int quantity, int price)
+    void AddProduct(string category, string name, int quantity, int price, string extension = ".png")
     {
         var form = new MultipartFormDataContent
         {
             { new StringContent(category), "Products" }, { new StringContent(name), "Name" }, { new StringContent("new"), "Details" },
-            { new StringContent(price.ToString()), "Price" }, { new StringContent(quantity.ToString()), "q" }, { new ByteArrayContent(Picture), "file", name + ".png" }
+            { new StringContent(price.ToString()), "Price" }, { new StringContent(quantity.ToString()), "q" }, { new ByteArrayContent(Picture), "file", name + extension }
         };
         browser.PostAsync("Products/AddProduct", form).Result.EnsureSuccessStatusCode();
     }
@@ -137,6 +137,8 @@ public class SiteTests
         browser.GetAsync("Products/AddLaptop?name=" + anonymous + "&details=new&price=10&src=&q=3").Wait();
         Assert.Null(Quantity("Laptops", anonymous));
         LogIn("admin", "admin");
+        AddProduct("Laptops", anonymous, 3, 10, ".aspx");
+        Assert.Equal(HttpStatusCode.NotFound, browser.GetAsync("images/" + anonymous + ".aspx").Result.StatusCode);
         Assert.Contains("action=\"/Products/AddProduct\"", Get("Home/Add"));
         foreach (var category in Categories)
         {

@@ -52,6 +52,8 @@ namespace MvcApplication2.Controllers
             {
                 var file = Request.Files[i];
                 string fileName = System.IO.Path.GetFileName(file.FileName);
+                if (Array.IndexOf(new[] { ".png", ".jpg", ".jpeg", ".gif" }, System.IO.Path.GetExtension(fileName).ToLowerInvariant()) < 0)
+                    return RedirectToAction("Add", "User");
 
                 file.SaveAs(Server.MapPath("~/images/" + fileName));
                 fileSrc = "~/images/" + fileName;
