@@ -179,7 +179,7 @@ namespace MvcApplication2.Models
             Database1Entities2 context = new Database1Entities2();
             try
             {
-            Mobile m = new Mobile();
+            Mobile m = null;
             var mb = from x in context.Mobiles where x.Name.Equals(name) select x;
             foreach (Mobile m2 in mb)
             {
@@ -202,7 +202,7 @@ namespace MvcApplication2.Models
             Database1Entities2 context = new Database1Entities2();
             try
             {
-            Sho m = new Sho();
+            Sho m = null;
             var mb = from x in context.Shoes where x.Name.Equals(name) select x;
             foreach (Sho m2 in mb)
             {
@@ -225,7 +225,7 @@ namespace MvcApplication2.Models
             Database1Entities2 context = new Database1Entities2();
             try
             {
-            Laptop m = new Laptop();
+            Laptop m = null;
             var mb = from x in context.Laptops where x.Name.Equals(name) select x;
             foreach (Laptop m2 in mb)
             {
@@ -248,7 +248,7 @@ namespace MvcApplication2.Models
             Database1Entities2 context = new Database1Entities2();
             try
             {
-            Cloth m = new Cloth();
+            Cloth m = null;
             var mb = from x in context.Clothes where x.Name.Equals(name) select x;
             foreach (Cloth m2 in mb)
             {
