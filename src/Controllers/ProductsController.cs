@@ -123,7 +123,7 @@ namespace MvcApplication2.Controllers
                 var shoes = getShoes();
                 return Json(shoes, JsonRequestBehavior.AllowGet);
             }
-            return Json(false);
+            return Json(false, JsonRequestBehavior.AllowGet);
         }
         public List<Sho> getShoes()
         {
