@@ -127,23 +127,19 @@ namespace MvcApplication2.Controllers
         }
         public List<Sho> getShoes()
         {
-            var shoe=obj.getShoes();
-            return shoe;
+            return obj.getShoes();
         }
         public List<Laptop> getLaptops()
         {
-            var Laptops = obj.getLaptops();
-            return Laptops;
+            return obj.getLaptops();
         }
         public List<Mobile> getMobile()
         {
-            var mobiles = obj.getMobiles();
-            return mobiles;
+            return obj.getMobiles();
         }
         public List<Cloth> getClothes()
         {
-            var clothes = obj.getClothes();
-            return clothes;
+            return obj.getClothes();
         }
         public ActionResult Cart()
         {
@@ -154,36 +150,28 @@ namespace MvcApplication2.Controllers
                 if (pName.Substring(0, 1).Equals("C"))
                 {
                     Cloth clth = obj.SearchCloth(pName);
-                    float price = (float)clth.Price;
-                    float Price = price;
-                    obj.AddToCart(userName, pName, 1, Price);
+                    obj.AddToCart(userName, pName, 1, (float)clth.Price);
                 }
                 else
                 {
                     if (pName.Substring(0, 1).Equals("L"))
                     {
                         Laptop lptp = obj.SearchLaptop(pName);
-                        float price = (float)lptp.Price;
-                        float Price = (float)price;
-                        obj.AddToCart(userName, pName, 1, Price);
+                        obj.AddToCart(userName, pName, 1, (float)lptp.Price);
                     }
                     else
                     {
                         if (pName.Substring(0, 1).Equals("M"))
                         {
                             Mobile mbl = obj.SearchMobile(pName);
-                            float price = (float)mbl.Price;
-                            float Price = (float)price;
-                            obj.AddToCart(userName, pName, 1, Price);
+                            obj.AddToCart(userName, pName, 1, (float)mbl.Price);
                         }
                         else
                         {
                             if (pName.Substring(0, 1).Equals("S"))
                             {
                                 Sho shoes = obj.SearchShoes(pName);
-                                float price = (float)shoes.Price;
-                                float Price = (float)price;
-                                obj.AddToCart(userName, pName, 1, Price);
+                                obj.AddToCart(userName, pName, 1, (float)shoes.Price);
                             }
                         }
                     }
