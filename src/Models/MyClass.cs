@@ -145,32 +145,28 @@ namespace MvcApplication2.Models
         {
             using(Database1Entities2 context=new Database1Entities2())
             {
-            List<Sho> shoes=context.Shoes.ToList();
-            return shoes;
+            return context.Shoes.ToList();
             }
         }
         public List<Cloth> getClothes()
         {
             using (Database1Entities2 context = new Database1Entities2())
             {
-                List<Cloth> shoes = context.Clothes.ToList();
-                return shoes;
+                return context.Clothes.ToList();
             }
         }
         public List<Laptop> getLaptops()
         {
             using (Database1Entities2 context = new Database1Entities2())
             {
-                List<Laptop> shoes = context.Laptops.ToList();
-                return shoes;
+                return context.Laptops.ToList();
             }
         }
         public List<Mobile> getMobiles()
         {
             using (Database1Entities2 context = new Database1Entities2())
             {
-                List<Mobile> shoes = context.Mobiles.ToList();
-                return shoes;
+                return context.Mobiles.ToList();
             }
         }
 
