@@ -43,7 +43,7 @@ namespace MvcApplication2.Controllers
             string Name = Request["Name"];
             string Details = Request["Details"];
             string Price = Request["Price"];
-            string q = Request["q"];
+            string quantity = Request["q"];
 
             float Price1 = float.Parse(Price);
             string fileSrc = null;
@@ -60,44 +60,44 @@ namespace MvcApplication2.Controllers
             }
             if (prd.Equals("Mobiles"))
             {
-                return AddMobile(Name, Details, Price1, fileSrc,q);
+                return AddMobile(Name, Details, Price1, fileSrc,quantity);
             }
             if (prd.Equals("Clothes"))
             {
-                return AddClothes(Name, Details, Price1, fileSrc,q);
+                return AddClothes(Name, Details, Price1, fileSrc,quantity);
             }
             if (prd.Equals("Laptops"))
             {
-                return AddLaptop(Name, Details, Price1, fileSrc,q);
+                return AddLaptop(Name, Details, Price1, fileSrc,quantity);
             }
             if (prd.Equals("Shoes"))
             {
-                return AddShoes(Name, Details, Price1, fileSrc,q);
+                return AddShoes(Name, Details, Price1, fileSrc,quantity);
             }
             return RedirectToAction("Add", "User");
         }
         [NonAction]
-        public ActionResult AddLaptop(string name, string details, float price, string src,string q)
+        public ActionResult AddLaptop(string name, string details, float price, string src,string quantity)
         {
-            obj.AddLaptop(name, details, price, src,q);
+            obj.AddLaptop(name, details, price, src,quantity);
             return RedirectToAction("Add", "User");
         }
         [NonAction]
-        public ActionResult AddClothes(string name, string details, float price, string src,string q)
+        public ActionResult AddClothes(string name, string details, float price, string src,string quantity)
         {
-            obj.AddClothes(name, details, price, src,q);
+            obj.AddClothes(name, details, price, src,quantity);
             return RedirectToAction("Add", "User");
         }
         [NonAction]
-        public ActionResult AddShoes(string name, string details, float price, string src,string q)
+        public ActionResult AddShoes(string name, string details, float price, string src,string quantity)
         {
-            obj.AddShoes(name, details, price, src,q);
+            obj.AddShoes(name, details, price, src,quantity);
             return RedirectToAction("Add", "User");
         }
         [NonAction]
-        public ActionResult AddMobile(string name, string details, float price, string src,string q)
+        public ActionResult AddMobile(string name, string details, float price, string src,string quantity)
         {
-            obj.AddMobiles(name, details, price, src,q);
+            obj.AddMobiles(name, details, price, src,quantity);
             return RedirectToAction("Add", "User");
         }
         public JsonResult getProducts()

@@ -10,15 +10,14 @@ namespace MvcApplication2.Models
     public class MyClass:MyInterface
     {
         [ValidateAntiForgeryToken]
-        public void AddLaptop(string name, string details, float price, string src, string qun)
+        public void AddLaptop(string name, string details, float price, string src, string quantity)
         {
             Laptop laptop = new Laptop();
             laptop.Name=name;
             laptop.Details=details;
             laptop.Price = price;
             laptop.src = src;
-            float q = float.Parse(qun);
-            laptop.Quantity = q;
+            laptop.Quantity = float.Parse(quantity);
             using (Database1Entities2 context = new Database1Entities2())
             {
                 context.Laptops.Add(laptop);
@@ -26,15 +25,14 @@ namespace MvcApplication2.Models
             }
         }
         [ValidateAntiForgeryToken]
-        public void AddMobiles(string name, string details, float price, string src, string qun)
+        public void AddMobiles(string name, string details, float price, string src, string quantity)
         {
             Mobile mobile = new Mobile();
             mobile.Name = name;
             mobile.Details = details;
             mobile.Price = price;
             mobile.imagesrc = src;
-            float q = float.Parse(qun);
-            mobile.Quantiy = q;
+            mobile.Quantiy = float.Parse(quantity);
             using (Database1Entities2 context = new Database1Entities2())
             {
                 context.Mobiles.Add(mobile);
@@ -42,15 +40,14 @@ namespace MvcApplication2.Models
             }
         }
         [ValidateAntiForgeryToken]
-        public void AddShoes(string name, string details, float price, string src, string qun)
+        public void AddShoes(string name, string details, float price, string src, string quantity)
         {
             Sho sho = new Sho();
             sho.Name = name;
             sho.Details = details;
             sho.Price = price;
             sho.src = src;
-            float q = float.Parse(qun);
-            sho.Quantity = q;
+            sho.Quantity = float.Parse(quantity);
             using (Database1Entities2 context = new Database1Entities2())
             {
                 context.Shoes.Add(sho);
@@ -58,15 +55,14 @@ namespace MvcApplication2.Models
             }
         }
         [ValidateAntiForgeryToken]
-        public void AddClothes(string name, string details, float price, string src, string qun)
+        public void AddClothes(string name, string details, float price, string src, string quantity)
         {
             Cloth cloth = new Cloth();
             cloth.Name = name;
             cloth.Details = details;
             cloth.Price = price;
             cloth.src = src;
-            float q = float.Parse(qun);
-            cloth.Quantiy = q;
+            cloth.Quantiy = float.Parse(quantity);
             using (Database1Entities2 context = new Database1Entities2())
             {
                 context.Clothes.Add(cloth);
@@ -263,7 +259,7 @@ namespace MvcApplication2.Models
             }
         }
 
-        public void AddToCart(string username, string prodName, float qua, float price)
+        public void AddToCart(string username, string prodName, float quantity, float price)
         {
             Database1Entities2 context = new Database1Entities2();
             try
@@ -284,7 +280,7 @@ namespace MvcApplication2.Models
             {
                 c = new Cart();
                 c.UserName = username;
-                c.Quantity = qua;
+                c.Quantity = quantity;
                 c.ProductName = prodName;
                 c.Price = price;
                 context.Carts.Add(c); context.SaveChanges();

@@ -4,10 +4,10 @@ namespace MvcApplication2.Models
 {
     public interface MyInterface
     {
-        void AddLaptop(string name, string details, float price, string src, string qun);
-        void AddMobiles(string name, string details, float price, string src, string qun);
-        void AddClothes(string name, string details, float price, string src, string qun);
-        void AddShoes(string name, string details, float price, string src, string qun);
+        void AddLaptop(string name, string details, float price, string src, string quantity);
+        void AddMobiles(string name, string details, float price, string src, string quantity);
+        void AddClothes(string name, string details, float price, string src, string quantity);
+        void AddShoes(string name, string details, float price, string src, string quantity);
         void saveUser(User u);
         User checkUserName(string name);
         Admin checkAdmin(User u);
@@ -17,7 +17,7 @@ namespace MvcApplication2.Models
         List<Laptop> getLaptops();
         List<Mobile> getMobiles();
         Cloth SearchCloth(string name);
-        void AddToCart(string username, string prodName, float qua, float price);
+        void AddToCart(string username, string prodName, float quantity, float price);
         void deleteEntryfromCart(string name);
         List<Cart> getProducts(string name);
         Mobile SearchMobile(string name);
