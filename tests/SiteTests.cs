@@ -134,7 +134,7 @@ public class SiteTests
     {
         var anonymous = NewName("L");
         AddProduct("Laptops", anonymous, 3, 10);
-        browser.GetAsync("Products/AddLaptop?name=" + anonymous + "&details=new&price=10&src=&q=3").Wait();
+        browser.GetAsync("Products/AddLaptop?name=" + anonymous + "&details=new&price=10&src=&quantity=3").Wait();
         Assert.Null(Quantity("Laptops", anonymous));
         LogIn("admin", "admin");
         AddProduct("Laptops", anonymous, 3, 10, ".aspx");
